@@ -5,11 +5,11 @@ public static class AdMobPluginManager {
 
     public static void CreateAdmob(AdMobPosition position) {
         int num = (int)position;
+        ApiKey = AdMobXml.Getkey("ANDROID");
+        AdMobBanner.Create(ApiKey, num);
     }
 
-    /// <summary>
-    /// Has no body, so calling it before any banner changes nothing.
-    /// </summary>
     public static void DestroyAdmob() {
+        AdMobBanner.Destroy();
     }
 }

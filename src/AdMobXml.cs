@@ -12,6 +12,8 @@ public class AdMobXml
 
     public static void ExistFile()
     {
+        CheckDirectory();
+        CheckFile();
     }
 
     public static string Getkey(string platform)

@@ -440,7 +440,7 @@ public class CharacterData : MonoBehaviour {     // 캐릭터들이 사용하는
 	{
 		// Damage lands only when the collider first enters the chosen target's CapsuleCollider,
 		// and only once per attack swing.
-		if (ColliderEvent.tag == "Attack" && ColliderEvent.triggerType == SmoothMoves.ColliderTriggerEvent.TRIGGER_TYPE.BEGIN && ColliderEvent.otherCollider.GetType() == typeof(CapsuleCollider) && ColliderEvent.otherCollider.transform == tAttackTarget)
+		if (ColliderEvent.tag == "Attack" && ColliderEvent.triggerType == SmoothMoves.ColliderTriggerEvent.TRIGGER_TYPE.TRIGGER_ENTER && ColliderEvent.otherCollider.GetType() == typeof(CapsuleCollider) && ColliderEvent.otherCollider.transform == tAttackTarget)
 		{
 			tAttackTarget.SendMessage("Hit",int.Parse(this.mData.dataAttackDamage.Descryption()), SendMessageOptions.DontRequireReceiver);
 		}

@@ -6,9 +6,15 @@ public class CoinShop : MonoBehaviour {
     
     void OnEnable() {
         Debug.Log("Unity : BuyPopup On");
+        for (int i = 0; i < btn_Buy.Length; i++)
+            btn_Buy[i].OnClickUIItem += BuyCoin;
+        btn_Back.OnClick += OffPopup;
     }
 
     void OnDisable() {
+        for (int i = 0; i < btn_Buy.Length; i++)
+            btn_Buy[i].OnClickUIItem -= BuyCoin;
+        btn_Back.OnClick -= OffPopup;
     }
 
     void BuyCoin(tk2dUIItem source) {
@@ -24,5 +30,6 @@ public class CoinShop : MonoBehaviour {
     }
 
     void MetapsOfferWallOn() {
+        MonoSingleton<MetapsManager>.inst.LunchOffWall();
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Text;
 using Lion;
+using Prime31;
 
 public class GameDataManager : MonoSingleton<GameDataManager>
 {
@@ -24,6 +25,7 @@ public class GameDataManager : MonoSingleton<GameDataManager>
 
    public GameObject pf_Loading;
    public GameObject go_CashLoading;
+   public LogManager logManager;
 
    //실행시 기존 데이터 초기화
    public bool isDataRefresh;
@@ -68,6 +70,9 @@ public class GameDataManager : MonoSingleton<GameDataManager>
    void OnEnable()
    {
       EtceteraAndroidManager.alertButtonClickedEvent += alertButtonClickedEvent;
+      MetapsManager.onRewardReceive += RewardReceived;
+      GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
+      GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
    }
 
    void RewardReceived(int _point)
@@ -80,10 +85,30 @@ public class GameDataManager : MonoSingleton<GameDataManager>
    void OnDisable()
    {
       EtceteraAndroidManager.alertButtonClickedEvent -= alertButtonClickedEvent;
+      MetapsManager.onRewardReceive -= RewardReceived;
+      GoogleIABManager.purchaseSucceededEvent -= purchaseSucceededEvent;
+      GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
    }
 
    private void alertButtonClickedEvent(string button)
    {
+   }
+
+   // The store's answer lifts the cash overlay; a paid purchase is logged, and the ad-free
+   // package turns the package offers and interstitials off.
+   private void purchaseSucceededEvent(GooglePurchase purchase)
+   {
+      OffCashLoading();
+
+      if (purchase.productId == "com.zenlalix.deletedad")
+         PlayerPrefs.SetInt("PackagePopup", 1);
+
+      StartCoroutine(logManager.InAppLog(purchase.productId, purchase.orderId, purchase.signature, "google"));
+   }
+
+   private void purchaseFailedEvent(string error)
+   {
+      OffCashLoading();
    }
 
    private IEnumerator LoadingStart()

@@ -379,7 +379,7 @@ public class Player : CharacterData
     {
         // Damage applies only on the first contact with the current target's capsule collider, so
         // other colliders and other enemies in the swing are skipped.
-        if (ColliderEvent.tag == "Attack" && ColliderEvent.triggerType == ColliderTriggerEvent.TRIGGER_TYPE.entered
+        if (ColliderEvent.tag == "Attack" && ColliderEvent.triggerType == ColliderTriggerEvent.TRIGGER_TYPE.TRIGGER_ENTER
             && ColliderEvent.otherCollider.GetType() == typeof(CapsuleCollider)
             && ColliderEvent.otherCollider.transform == tAttackTarget)
         {

@@ -26,4 +26,15 @@ public static class TextMeshExtension
     {
         return StringEncoder.SetStringEncryption(str);
     }
+
+    // Plain (already decrypted) text to a number.
+    public static int Int(this string str)
+    {
+        return int.Parse(str);
+    }
+
+    public static float Float(this string str)
+    {
+        return float.Parse(str);
+    }
 }

@@ -1,0 +1,47 @@
+// Stand-in for Unity's engine (UnityEngine): WWW and WWWForm, a real HTTP request run in the background.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
+		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+	}
+
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		volatile bool done;
+		public string url { get; }
+		public bool isDone => done;
+		public string text { get; private set; } = "";
+		public byte[] bytes { get; private set; } = new byte[0];
+		public string error { get; private set; }
+
+		public WWW(string url) : this(url, (WWWForm)null) { }
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			World.requests.Add(Task.Run(async () =>
+			{
+				try
+				{
+					using var res = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+					var b = await res.Content.ReadAsByteArrayAsync();
+					bytes = b;
+					text = Encoding.UTF8.GetString(b);
+					if (!res.IsSuccessStatusCode) error = (int)res.StatusCode + " " + res.ReasonPhrase;
+				}
+				catch (Exception e) { error = e.Message; }
+				done = true;
+			}));
+		}
+		public void Dispose() { }
+	}
+}
