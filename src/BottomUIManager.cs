@@ -22,9 +22,8 @@ public class BottomUIManager : MonoBehaviour {
         btn_Start.OnClick += GoStart;
         btn_AdMovie.OnClick += GoMovie;
 
-        // The shown reward uses index stage - 1, e.g. stage 3 shows 100; stage must be 1 to 50 or
-        // this throws.
-        AdMovieRewardText.Text = nMovieReward[int.Parse(MonoSingleton<GameDataManager>.inst.GetCurrentStage().Descryption()) - 1].ToString();
+        // The shown reward is the one paid: index stage, the last entry at stage 50.
+        AdMovieRewardText.Text = nMovieReward[Mathf.Min(int.Parse(MonoSingleton<GameDataManager>.inst.GetCurrentStage().Descryption()), 49)].ToString();
     }
 
     void OnDisable() {
@@ -39,8 +38,7 @@ public class BottomUIManager : MonoBehaviour {
     void OnMovieFinished(bool isTrue) {
         if(isTrue) {
             if(MonoSingleton<GameDataManager>.inst.GetCurrentStage().Descryption() != "50") {
-                // The paid reward uses index stage, one entry above the displayed amount, e.g.
-                // stage 3 pays 125.
+                // The paid reward uses index stage, e.g. stage 3 pays 125.
                 MoneyData.SetValue(nMovieReward[int.Parse(MonoSingleton<GameDataManager>.inst.GetCurrentStage().Descryption())].ToString());
             }
             else {

@@ -9,8 +9,11 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_enabled = true;
 		public bool isTrigger;
-		public bool enabled { get => m_enabled; set => m_enabled = value; }
+		public bool enabled { get => m_enabled; set { m_enabled = value; if (!value) Triggers.Forget(this); } }
 		internal override bool Enabled => m_enabled;
+		// Switched off (or its object deactivated), it leaves its contacts without an Exit and
+		// enters them anew once back, as in Unity.
+		internal override void Switch(bool on) { if (!on) Triggers.Forget(this); }
 		internal virtual Vector3 LocalCenter => Vector3.zero;
 		internal virtual Vector3 LocalSize => Vector3.zero;
 		public Bounds bounds
@@ -54,6 +57,7 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
 		internal static void Reset() => contacts = new HashSet<(Collider, Collider)>();
+		internal static void Forget(Collider c) => contacts.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
 
 		// Enter on the first frame two colliders overlap, Stay on each later frame, Exit when they part.
 		internal static void Step()
