@@ -73,6 +73,19 @@ public abstract class GameScene : GameTest
 		if (run && !Host.RunUntil(() => game.gameState == GAMESTATE.game, 5)) throw new Exception("stage did not start");
 	}
 
+	// `_game` as the menu and shop load it: the scene under one inactive root that
+	// SceneLoadManager.gameStart switches on.
+	protected void RegisterGame() => Host.RegisterScene("_game", () =>
+	{
+		var before = UnityEngine.Object.FindObjectsOfType<Transform>();
+		Scene();
+		var play = new GameObject("Play");
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>().Except(before))
+			if (t.parent == null && t != play.transform) t.parent = play.transform;
+		play.SetActive(false);
+		Make<SceneLoadManager>("SceneLoad").onGameObject = play;
+	});
+
 	// A live enemy of class T made from its registered prefab, as a pool makes it.
 	protected T Spawn<T>() where T : Component
 	{

@@ -47,12 +47,6 @@ public class ShopTests : GameScene
     }
 
     // The `_game` scene as far as loading goes: SceneLoadManager turns the game root on.
-    static void GameLoads() => Host.RegisterScene("_game", () =>
-    {
-        var s = Make<SceneLoadManager>("Game");
-        s.onGameObject = Child("Play", s.gameObject, false);
-    });
-
     // The `_shop` scene: top bar (coin shop, package popup), bottom bar, and the given tab.
     static GameObject Shop(Action<GameObject> tab = null)
     {
@@ -95,8 +89,8 @@ public class ShopTests : GameScene
     [Fact]
     public void MenuIntroThenPlayLoadsGameAtStage0AndShopLater()
     {
-        GameDataManager data = Boot();
-        GameLoads();
+        GameDataManager data = Prepare();
+        RegisterGame();
         MenuController m = Menu();
         var main = m.mainObject.GetComponent<MainManager>();
         Assert.True(data.isFirstLoad);
@@ -461,9 +455,9 @@ public class ShopTests : GameScene
     [Fact]
     public void StartFromTheShopLoadsTheGameBehindTheOverlay()
     {
-        GameDataManager data = Boot();
+        GameDataManager data = Prepare();
         Stage(3);
-        GameLoads();
+        RegisterGame();
         GameObject shop = null;
         Host.Build(() => shop = Shop());
         Host.Step();
@@ -472,6 +466,8 @@ public class ShopTests : GameScene
         Assert.Equal("4", LoadingManager.inst.txt_Stage.text);
         Assert.True(Host.RunUntil(() => shop == null, 1));
         Assert.True(SceneLoadManager.inst.onGameObject.activeSelf);
+        Assert.True(Host.RunUntil(() => game.gameState == GAMESTATE.game, 5));
+        Assert.False(data.pf_Loading.activeSelf);
     }
 
     [Fact]
