@@ -81,6 +81,19 @@ public class StageTests : GameScene
 		Assert.Equal("_shop", Host.LoadedScenes.Last());
 	}
 
+	[Fact]
+	public void WinningTheLastStagePaysItsPrizeAndOpensTheEnding()
+	{
+		Load(49);
+		game.gameState = GAMESTATE.win;
+		win.gameObject.SetActive(true);
+		Assert.Equal(RespawnData.prize[49].Descryption(), MoneyData.GetValue());
+		Assert.Equal("50", data.GetCurrentStage().Descryption());
+		Assert.True(win.btn_Next.SimulateClick());
+		Host.Step();
+		Assert.Equal("_ending", Host.LoadedScenes.Last());
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
