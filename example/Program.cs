@@ -6,7 +6,13 @@ using UnityEngine;
 // Does Unity's part for the first scene: PlayerPrefs in a folder kept between runs, the `_logo`
 // scene built, `_openning` registered, frames run until the game asks for `_main`.
 // `server PORT [KEY]` starts the game-server stand-in instead.
-if (args.Length > 1 && args[0] == "server") { GameServer.Run(args.Skip(1).ToArray()); return 0; }
+// It reads the posted ids and scores with the game's own string key.
+if (args.Length > 1 && args[0] == "server")
+{
+	StringEncoder.SetKey(GameDataManager.Base64Decode(((TextAsset)Resources.Load("Data/stringKey")).text).Split(','));
+	GameServer.Run(args.Skip(1).ToArray(), StringEncoder.GetStringDescryption);
+	return 0;
+}
 
 string folder = Path.Combine(Path.GetTempPath(), "road-defence-example");
 Directory.CreateDirectory(folder);

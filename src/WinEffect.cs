@@ -31,7 +31,10 @@ public class WinEffect : MonoBehaviour {
 
 		GameDataManager data = MonoSingleton<GameDataManager>.inst;
 		int stage = int.Parse(data.GetCurrentStage().Descryption());
-		int point = int.Parse(data.clearPrize.Descryption()) + int.Parse(RespawnData.prize[stage].Descryption());
+		// The endless stage (50), won by a revive with no enemy left, has no stage prize.
+		int point = int.Parse(data.clearPrize.Descryption());
+		if (stage < RespawnData.prize.Length)
+			point += int.Parse(RespawnData.prize[stage].Descryption());
 
 		txt_Point.SetText(point.ToString());
 		MoneyData.SetValue(point.ToString());

@@ -14,14 +14,6 @@ public class BootTests : GameTest
     static void OpenningScene() =>
         Host.RegisterScene("_openning", () => new GameObject("Openning").AddComponent<OpenningManager>());
 
-    // An app restart: a fresh world on the same folder, the tables' statics as a new run has them.
-    void Restart()
-    {
-        Host.Reset(folder);
-        CharacterStats.isLoad = SkillDataStats.isLoad = EnemyStats.isLoad = RespawnData.isLoad = WeaponData.isLoad = false;
-        RespawnData.dataWaves.Clear();
-    }
-
     [Fact]
     public void BootLoadsTablesThenPlaysTheIntroOnce()
     {

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,16 +15,34 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Directory.CreateDirectory(folder);
-        Host.Reset(folder);
+        Restart();
         Host.Seed(1);
+    }
+
+    // Also an app restart: a fresh world on the same folder, the tables' statics as a new run has them.
+    protected void Restart()
+    {
+        Host.Reset(folder);
         CharacterStats.isLoad = SkillDataStats.isLoad = EnemyStats.isLoad = RespawnData.isLoad = WeaponData.isLoad = false;
         RespawnData.dataWaves.Clear();
     }
 
+    // A script's exception is only logged, as Unity does; a test fails on it all the same.
     public void Dispose()
     {
+        string error = Host.Logs.FirstOrDefault(l => l.Contains("Exception"));
         Host.Reset(folder);
         Directory.Delete(folder, true);
+        if (error != null) throw new Exception(error);
+    }
+
+    protected static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
     }
 
     // A child GameObject under parent (or a root) holding a component of type T.

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -106,14 +104,7 @@ public class PlayTests : GameScene
     static int Hp(Player p) => int.Parse(p.iHP);
     float Gauge(int b) => slot[b].GetComponent<tk2dUIProgressBar>().Value;
 
-    static GameServer Server()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return GameServer.Start(port, "", StringEncoder.GetStringDescryption);
-    }
+    static GameServer Server() => GameServer.Start(FreePort(), "", StringEncoder.GetStringDescryption);
 
     // The ranking popups: the alert, the score poster and the name entry with its word filter.
     void Ranking(GameServer server, GameObject parent = null)
@@ -332,12 +323,6 @@ public class PlayTests : GameScene
         Assert.True(hero.isImmortal);
         Host.Run(0.2f);
         Assert.False(hero.isImmortal);
-
-        hero.Hit(10000);
-        revive.btn_NO.SimulateClick();
-        Assert.True(blood.go_Lose.activeSelf);
-        Assert.Equal(GAMESTATE.lose, game.gameState);
-        Assert.Equal("4", LifeData.GetValue());
     }
 
     [Fact]

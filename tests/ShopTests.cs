@@ -50,6 +50,7 @@ public class ShopTests : GameScene
     // The `_shop` scene: top bar (coin shop, package popup), bottom bar, and the given tab.
     static GameObject Shop(Action<GameObject> tab = null)
     {
+        Make<BgmManager>("Bgm").clip_BGM = new[] { new AudioClip("bgm", 100) };
         GameObject root = new GameObject("Shop");
         root.AddComponent<ShopManager>();
         TopUIManager top = Wire(Make<TopUIManager>("Top", root));

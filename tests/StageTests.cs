@@ -295,21 +295,6 @@ public class StageTests : GameScene
 	}
 
 	[Fact]
-	public void TheReviveTimerKeepsTheHeroImmortalForFiveSeconds()
-	{
-		Load(1);
-		immortal.Revive();
-		hero.Hit(100);
-		Assert.Equal("500", hero.iHP);
-		Host.Run(4.9f);
-		Assert.True(hero.isImmortal);
-		Host.Run(0.2f);
-		Assert.False(hero.isImmortal || immortal.gameObject.activeSelf);
-		hero.Hit(100);
-		Assert.Equal("400", hero.iHP);
-	}
-
-	[Fact]
 	public void SlowsDoNotStackAndEndWithTheirClipSpeeds()
 	{
 		Load(1);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Xml;
 using Prime31;
 using UnityEngine;
@@ -20,15 +18,6 @@ public class StoreTests : GameTest
         shop.btn_Buy = Array.ConvertAll(products, p => Item(p, shop.gameObject));
         shop.btn_Back = Item("btn_Back", shop.gameObject);
         return shop;
-    }
-
-    static int FreePort()
-    {
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
     }
 
     [Fact]

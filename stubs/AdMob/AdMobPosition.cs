@@ -1,12 +1,7 @@
 // Stand-in for the older AdMob banner plug-in: the AdMobPosition enum and its banner.
 public enum AdMobPosition
 {
-    TopLeft,
-    TopCenter,
-    TopRight,
-    BottomLeft,
-    BottomCenter,
-    BottomRight
+    BottomCenter = 4
 }
 
 // The banner: one at a time, shown with its key at a position until destroyed.

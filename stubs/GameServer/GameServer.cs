@@ -14,10 +14,10 @@ using System.Web;
 // productId, orderId, signature, market, hash -> LogManager.InAppLog ("done" when hash = md5(productId + orderId + key)).
 public class GameServer : IDisposable
 {
-    public readonly int Port;
-    public readonly string Key;
+    readonly int Port;
+    readonly string Key;
     // Turns a posted (encrypted) id or score back into plain text; null keeps them as posted.
-    public readonly Func<string, string> Decode;
+    readonly Func<string, string> Decode;
     public readonly Dictionary<string, string> Scores = new Dictionary<string, string>();
     public readonly List<string> Orders = new List<string>();
     readonly HttpListener listener = new HttpListener();
@@ -40,9 +40,9 @@ public class GameServer : IDisposable
     }
 
     // Command line: port [key]; serves until the process ends.
-    public static void Run(string[] args)
+    public static void Run(string[] args, Func<string, string> decode)
     {
-        GameServer server = Start(int.Parse(args[0]), args.Length > 1 ? args[1] : "");
+        GameServer server = Start(int.Parse(args[0]), args.Length > 1 ? args[1] : "", decode);
         Console.WriteLine("Game server stand-in at " + server.Url + " (Ctrl+C stops it)");
         Thread.Sleep(Timeout.Infinite);
     }

@@ -1,17 +1,11 @@
 // Stand-in for the Google Mobile Ads plug-in: MobileAds, AdRequest and InterstitialAd.
 using System;
 
-namespace GoogleMobileAds
-{
-}
-
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static bool initialized;
-
-        public static void Initialize(string appId) { initialized = true; }
+        public static void Initialize(string appId) { }
     }
 
     public class AdRequest
@@ -25,13 +19,11 @@ namespace GoogleMobileAds.Api
     // Loads at once; Show opens the ad and the user closes it straight away.
     public class InterstitialAd
     {
-        public readonly string adUnitId;
         bool loaded, destroyed;
 
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+        public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request) { loaded = !destroyed; }
 
@@ -41,7 +33,6 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
 

@@ -20,8 +20,6 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) => As<T>(Invoke(methodName, args));
 		public void CallStatic(string methodName, params object[] args) => Invoke(methodName, args);
 		public T CallStatic<T>(string methodName, params object[] args) => As<T>(Invoke(methodName, args));
-		public T Get<T>(string fieldName) => As<T>(Invoke("get:" + fieldName, null));
-		public T GetStatic<T>(string fieldName) => As<T>(Invoke("get:" + fieldName, null));
 		public void Dispose() { }
 	}
 

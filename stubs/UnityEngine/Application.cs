@@ -4,16 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42 }
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2, Menu = 319
-	}
+	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Time
 	{
@@ -21,10 +15,8 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime => inFixed ? fixedDeltaTime : World.FrameLength * timeScale;
-		public static float unscaledDeltaTime => World.FrameLength;
 		public static float time => (float)World.time;
 		public static float realtimeSinceStartup => (float)World.unscaledTime;
-		public static int frameCount => World.frame;
 	}
 
 	public static class Input
@@ -48,7 +40,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1 : 0;
 		public bool allowSceneActivation { get; set; } = true;
 	}
 

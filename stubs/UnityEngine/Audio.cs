@@ -6,7 +6,6 @@ namespace UnityEngine
 		[SerializeField] float m_length;
 		public float length => m_length;
 		public AudioClip(string name, float length) { this.name = name; m_length = length; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip(name, (float)lengthSamples / frequency);
 	}
 
 	public class AudioSource : Behaviour

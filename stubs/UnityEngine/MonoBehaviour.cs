@@ -22,7 +22,6 @@ namespace UnityEngine
 				if (value) World.Activate(this); else World.Deactivate(this, false);
 			}
 		}
-		public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -51,16 +50,9 @@ namespace UnityEngine
 			return co;
 		}
 		public void StopCoroutine(string methodName) { foreach (var c in World.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in World.coroutines) if (c.owner == this && c.Root == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
 		public void StopAllCoroutines() { foreach (var c in World.coroutines) if (c.owner == this) c.done = true; }
 
 		public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation { owner = this, method = methodName, due = World.time + time, frame = World.inStep ? World.frame : World.frame - 1 });
-		public void CancelInvoke() => World.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => World.invokes.Any(i => i.owner == this && i.method == methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }
@@ -82,7 +74,6 @@ namespace UnityEngine
 		int frame;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { this.owner = owner; this.method = method; stack.Push(routine); }
-		internal IEnumerator Root => stack.LastOrDefault();
 
 		internal bool Ready => World.frame >= frame && World.time >= until - 1e-6 && waitOn switch
 		{

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj, float t = 0) { if (!Dead(obj)) World.destroyQueue.Add((obj, World.time + t)); }
-		public static void DestroyObject(Object obj, float t = 0) => Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -45,15 +44,12 @@ namespace UnityEngine
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
-		public static Object Instantiate(Object original) => Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, null, parent);
+		public static Object Instantiate(Object original) => Clone(original, null, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
 		// Clones the hierarchy, copies serialized fields like Unity's serializer, remaps references into the copy.
-		static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -70,7 +66,6 @@ namespace UnityEngine
 				if (from is Behaviour b) ((Behaviour)to).m_enabled = b.m_enabled;
 			}
 			var tr = root.transform;
-			if (parent != null) tr.SetParent(parent, false);
 			if (pos.HasValue) tr.position = pos.Value;
 			if (rot.HasValue) tr.rotation = rot.Value;
 			foreach (var (_, to) in pairs) World.Activate(to);

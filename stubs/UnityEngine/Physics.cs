@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		[SerializeField] bool m_enabled = true;
-		public bool isTrigger;
 		public bool enabled { get => m_enabled; set { m_enabled = value; if (!value) Triggers.Forget(this); } }
 		internal override bool Enabled => m_enabled;
 		// Switched off (or its object deactivated), it leaves its contacts without an Exit and
@@ -37,17 +36,14 @@ namespace UnityEngine
 
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2;
-		public int direction = 1;
-		internal override Vector3 LocalCenter => center;
 		internal override Vector3 LocalSize
 		{
 			get
 			{
 				float d = radius * 2, h = Math.Max(height, d);
-				return new Vector3(direction == 0 ? h : d, direction == 1 ? h : d, direction == 2 ? h : d);
+				return new Vector3(d, h, d);
 			}
 		}
 	}

@@ -24,7 +24,6 @@ namespace UnityEngine
 			System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values));
 		}
 
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() { values.Clear(); Save(); }
 		public static void SetString(string key, string value) { values[key] = "s" + value; Save(); }
 		public static void SetInt(string key, int value) { values[key] = "i" + value; Save(); }

@@ -26,7 +26,6 @@ namespace UnityEngine
 			var file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
 			return file == null ? null : new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 
 		public static Object[] LoadAll(string path)
 		{

@@ -1,12 +1,9 @@
 // Stand-in for Unity's engine (UnityEngine): Transform, the hierarchy and local/world placement.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform m_parent;
@@ -19,7 +16,6 @@ namespace UnityEngine
 		public Transform root => m_parent == null ? this : m_parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public Vector3 position
 		{
@@ -31,8 +27,7 @@ namespace UnityEngine
 			get => m_parent == null ? m_rot : m_parent.rotation * m_rot;
 			set => localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => m_rot.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -48,7 +43,6 @@ namespace UnityEngine
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
 		internal void Detach() { m_parent?.children.Remove(this); m_parent = null; }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == this || (object)p == m_parent) return;
@@ -68,24 +62,7 @@ namespace UnityEngine
 			if (before != gameObject.activeInHierarchy) World.Propagate(gameObject, !before);
 		}
 
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (var part in n.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * t : t;
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			var q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = m_rot * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+		public void Translate(Vector3 t) => position += rotation * t;
+		public void Rotate(Vector3 euler) => localRotation = m_rot * Quaternion.Euler(euler);
 	}
 }

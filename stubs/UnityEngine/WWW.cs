@@ -11,37 +11,29 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		volatile bool done;
-		public string url { get; }
 		public bool isDone => done;
 		public string text { get; private set; } = "";
-		public byte[] bytes { get; private set; } = new byte[0];
 		public string error { get; private set; }
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			World.requests.Add(Task.Run(async () =>
 			{
 				try
 				{
-					using var res = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
-					var b = await res.Content.ReadAsByteArrayAsync();
-					bytes = b;
-					text = Encoding.UTF8.GetString(b);
+					using var res = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+					text = Encoding.UTF8.GetString(await res.Content.ReadAsByteArrayAsync());
 					if (!res.IsSuccessStatusCode) error = (int)res.StatusCode + " " + res.ReasonPhrase;
 				}
 				catch (Exception e) { error = e.Message; }
 				done = true;
 			}));
 		}
-		public void Dispose() { }
 	}
 }

@@ -26,25 +26,17 @@ public class tk2dSprite : tk2dBaseSprite { }
 
 public class tk2dTiledSprite : tk2dBaseSprite { }
 
-public class tk2dClippedSprite : tk2dBaseSprite
-{
-    public Vector2 clipTopRight = new Vector2(1, 1);
-}
+public class tk2dClippedSprite : tk2dBaseSprite { }
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     public string clipName = "";
-    public bool playing;
 
-    public void Play()
-    {
-        playing = true;
-    }
+    public void Play() { }
 
     public void Play(string name)
     {
         clipName = name;
-        playing = true;
     }
 }
 
@@ -52,11 +44,6 @@ public class tk2dTextMesh : MonoBehaviour
 {
     public string text = "";
     public int maxChars = 16;
-    // What the mesh shows: text as of the last Commit, cut at maxChars.
-    public string shownText = "";
 
-    public void Commit()
-    {
-        shownText = text.Length > maxChars ? text.Substring(0, maxChars) : text;
-    }
+    public void Commit() { }
 }

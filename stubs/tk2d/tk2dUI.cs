@@ -40,50 +40,40 @@ public class tk2dUIItem : MonoBehaviour
     }
 }
 
-public class tk2dUIProgressBar : MonoBehaviour
+// What the progress bar, scrollbar and scrollable area share: a value kept in [0, 1].
+public class tk2dUIPercent : MonoBehaviour
+{
+    public float percent;
+
+    public float Value
+    {
+        get { return percent; }
+        set
+        {
+            percent = Mathf.Clamp01(value);
+            Changed();
+        }
+    }
+
+    protected virtual void Changed() { }
+}
+
+public class tk2dUIProgressBar : tk2dUIPercent
 {
     public tk2dClippedSprite clippedSpriteBar;
-    public float percent;
-
-    // The bar shows the clipped sprite cut at the value.
-    public float Value
-    {
-        get { return percent; }
-        set
-        {
-            percent = Mathf.Clamp01(value);
-            if (clippedSpriteBar != null)
-                clippedSpriteBar.clipTopRight = new Vector2(percent, 1);
-        }
-    }
 }
 
-public class tk2dUIScrollbar : MonoBehaviour
+public class tk2dUIScrollbar : tk2dUIPercent
 {
-    public float percent;
     public event Action<tk2dUIScrollbar> OnScroll;
 
-    public float Value
+    protected override void Changed()
     {
-        get { return percent; }
-        set
-        {
-            percent = Mathf.Clamp01(value);
-            if (OnScroll != null) OnScroll(this);
-        }
+        if (OnScroll != null) OnScroll(this);
     }
 }
 
-public class tk2dUIScrollableArea : MonoBehaviour
-{
-    public float percent;
-
-    public float Value
-    {
-        get { return percent; }
-        set { percent = Mathf.Clamp01(value); }
-    }
-}
+public class tk2dUIScrollableArea : tk2dUIPercent { }
 
 public class tk2dUIToggleButtonGroup : MonoBehaviour
 {
