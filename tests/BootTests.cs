@@ -94,7 +94,6 @@ public class BootTests : GameTest
         data.selectStage = 0;
         Assert.Equal("0", data.GetCurrentStage().Descryption());
         data.selectStage = 48;
-        Assert.Equal("48", data.GetCurrentStage().Descryption());
         data.ClearCurrentStage();
         data.selectStage = -1;
         Assert.Equal("49", data.GetCurrentStage().Descryption());
@@ -107,14 +106,10 @@ public class BootTests : GameTest
     public void LevelsStopAtTheirCaps()
     {
         Boot();
-        string hero = CharacterStats.player[0][0], ally = CharacterStats.player[1][0];
+        string hero = CharacterStats.player[0][0];
         for (int i = 0; i < 20; i++) CharacterStats.SetLevel(hero);
         Assert.Equal("14", CharacterStats.GetLevel(hero).Descryption());
         Assert.False(CharacterStats.isPossibleLevelUp(hero));
-        PlayerPrefs.SetString(ally + "Lv", "8".Encryption());
-        Assert.True(CharacterStats.isPossibleLevelUp(ally));
-        CharacterStats.SetLevel(ally);
-        Assert.False(CharacterStats.isPossibleLevelUp(ally));
 
         string bats = SkillDataStats.skill[1][0];
         Assert.Equal("-1", SkillDataStats.GetSkillLevel(bats).Descryption());

@@ -45,11 +45,14 @@ public abstract class GameScene : GameTest
 		[RespawnButton.TYPE.franken] = typeof(PlayerFranken)
 	};
 
-	// Boots (once per test) and registers the enemy prefabs, then refreshes RespawnData's name list.
+	// Boots (once per test), sets the project's layer collision matrix (skills touch enemies and
+	// the default layer only) and registers the enemy prefabs, then refreshes RespawnData's name list.
 	protected GameDataManager Prepare()
 	{
 		if (data != null) return data;
 		data = Boot();
+		for (int l = 0; l < 32; l++)
+			if (l != 0 && l != LayerMask.NameToLayer("Enemy")) Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Skill"), l);
 		Host.Build(() =>
 		{
 			foreach (Type t in typeof(SkeletonData).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(SkeletonData)) || t.IsSubclassOf(typeof(SkelArcherData))))

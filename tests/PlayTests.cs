@@ -18,8 +18,8 @@ public class PlayTests : GameScene
     }
 
     // Stage 1 with the HUD's SkillManager (the nine skills in table order, the revive's immortal
-    // among them) and its two skill buttons; slots equipped as the shop saves them. Trigger boxes
-    // sit ahead of the hero, as the stand-in has no layer matrix to keep them off him.
+    // among them) and its two skill buttons; slots equipped as the shop saves them. The tornado,
+    // the car and the mine are on the skills' layer, their trigger boxes centred on them.
     void LoadSkills(int left, int right)
     {
         Prepare();
@@ -45,17 +45,16 @@ public class PlayTests : GameScene
                 Set(sk[i], "paricle", sk[i].gameObject.AddComponent<ParticleSystem>());
             }
             var tornado = (Skill_Tornado)sk[2];
+            var car = (Skill_Car)sk[8];
             tornado.fSpeed = 0.33f;
             tornado.tEnemy = enemies.parent_Enemy;
-            var box = tornado.gameObject.AddComponent<BoxCollider>();
-            box.center = new Vector3(5, 0, 0); box.size = new Vector3(2, 20, 20);
-            var car = (Skill_Car)sk[8];
+            tornado.gameObject.layer = car.gameObject.layer = LayerMask.NameToLayer("Skill");
+            tornado.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 20, 20);
             car.go_Body = Child("body", car.gameObject);
             car.go_Wing = Child("wing", car.gameObject);
             car.tWheel = new[] { Child("wheel", car.gameObject).transform };
             car.colorDown = new[] { car.go_Body.AddComponent<tk2dSprite>() };
-            box = car.gameObject.AddComponent<BoxCollider>();
-            box.center = new Vector3(3, 0, 0); box.size = new Vector3(2, 20, 20);
+            car.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 20, 20);
 
             var barrier = new GameObject("barrier") { layer = LayerMask.NameToLayer("Player") };
             var inter = barrier.AddComponent<Interrupt>();
@@ -66,12 +65,12 @@ public class PlayTests : GameScene
             barrier.SetActive(false);
             ((Skill_Interrupt)sk[4]).pf_In = barrier;
             var mine = Make<Claymore>("mine");
+            mine.gameObject.layer = LayerMask.NameToLayer("Skill");
             mine.player = hero;
             mine.go_ExplorerEffect = Child("boom", mine.gameObject, false);
             mine.tTracker = Tracker(mine.gameObject, 60);
             mine.gameObject.AddComponent<MeshRenderer>();
-            box = mine.gameObject.AddComponent<BoxCollider>();
-            box.center = new Vector3(6, 0, 0); box.size = new Vector3(6, 20, 20);
+            mine.gameObject.AddComponent<BoxCollider>().size = new Vector3(6, 20, 20);
             mine.gameObject.SetActive(false);
             ((Skill_Claymore)sk[5]).pf_Clay = mine.gameObject;
 
@@ -183,12 +182,13 @@ public class PlayTests : GameScene
     }
 
     [Fact]
-    public void TornadoCarriesEnemiesAndLetsGoThenTheCarRamsUntilItsHpIsSpent()
+    public void TornadoCarriesEnemiesAndLetsGoThenTheCarRamsUntilItsHpIsSpentAndBothPassTheHero()
     {
         LoadSkills(2, 8);
         SkeletonData a = Foe<Skeleton_09>(10), b = Foe<Skeleton_09>(20);
+        int heroHp = Hp(hero);
         slot[0].SimulateClick();
-        Host.Run(1.5f);
+        Host.Run(2);
         Assert.Equal(sk[2].transform, a.transform.parent);
         Assert.Equal(sk[2].transform, b.transform.parent);
         Assert.True(Host.RunUntil(() => !sk[2].gameObject.activeSelf, 2));
@@ -197,11 +197,13 @@ public class PlayTests : GameScene
         Assert.InRange(a.transform.position.x, 40, 60);
         Assert.Equal(530 - 40, Hp(b));
 
-        // car hp = damage 200: the 80 hp skeleton costs 80, the 230 hp one the rest; the third is spared
-        SkeletonData c = Foe<Skeleton_00>(-22), d = Foe<Skeleton_03>(-16), e = Foe<Skeleton_00>(-13);
+        // car hp = damage 200, from x -30: the 80 hp skeleton costs 80, the hero at -10 nothing, the
+        // 230 hp one (out of the hero's reach) the rest; the third is spared
+        SkeletonData c = Foe<Skeleton_00>(-22), d = Foe<Skeleton_03>(30), e = Foe<Skeleton_00>(35);
         slot[1].SimulateClick();
-        Assert.True(Host.RunUntil(() => !sk[8].GetComponent<Collider>().enabled, 2));
+        Assert.True(Host.RunUntil(() => !sk[8].GetComponent<Collider>().enabled, 8));
         Assert.Equal(new[] { -120, 30, 80 }, new[] { Hp(c), Hp(d), Hp(e) });
+        Assert.Equal(heroHp, Hp(hero));
         Assert.True(Host.RunUntil(() => !sk[8].gameObject.activeSelf, 3));
     }
 
@@ -214,7 +216,10 @@ public class PlayTests : GameScene
         slot[0].SimulateClick();
         Claymore mine = Object.FindObjectOfType<Claymore>();
         Assert.Equal(hero.transform.position, mine.transform.position);
-        Assert.True(Host.RunUntil(() => mine.go_ExplorerEffect.activeSelf, 3));
+        Host.Run(3); // the hero stands on it, the walker stops at his reach
+        Assert.False(mine.go_ExplorerEffect.activeSelf);
+        Foe<Skeleton_09>(-14);
+        Assert.True(Host.RunUntil(() => mine.go_ExplorerEffect.activeSelf, 0.1f));
         Assert.Equal(330 - 100, Hp(far));
         Assert.False(mine.GetComponent<Renderer>().enabled);
 

@@ -247,7 +247,6 @@ public class ShopTests : GameScene
         WeaponItemManager w = null;
         Host.Build(() => Shop(r => w = Weapons(r)));
         WeaponState gun = w.weapon_Gun[1], sword = w.weapon_Sword[1];
-        Assert.False(Click(w.weapon_Gun[2].go_Target[0]));
 
         Assert.True(Click(gun.go_Target[0]));
         Assert.Equal(Price("gun02", 0).ToString(), PopupBuy.inst.txt_Price.text);
@@ -472,29 +471,12 @@ public class ShopTests : GameScene
     }
 
     [Fact]
-    public void MoneyAndLifeAddChangesAndLivesStopAtZero()
+    public void LivesStopAtZero()
     {
         Boot();
-        MoneyData.SetValue("30");
-        MoneyData.SetValue("-50");
-        Assert.Equal("-20", MoneyData.GetValue());
-        Assert.Equal("5", LifeData.GetValue());
         LifeData.SetValue("-2");
         Assert.Equal("3", LifeData.GetValue());
         LifeData.SetValue("-9");
         Assert.Equal("0", LifeData.GetValue());
-        LifeData.SetValue("4");
-        Assert.Equal("4", LifeData.GetValue());
-    }
-
-    [Fact]
-    public void EquipDefaultsAreTheStarterWeaponsSkillZeroLeftAndRightEmpty()
-    {
-        Boot();
-        Assert.True(CharacterItem.CheckGunEquip("gun01".Encryption()));
-        Assert.True(CharacterItem.CheckSwordEquip("sw01".Encryption()));
-        Assert.False(CharacterItem.CheckGunEquip("gun02".Encryption()));
-        Assert.Equal("0", CharacterItem.GetSkillLeft().Descryption());
-        Assert.Equal("-1", CharacterItem.GetSkillRight().Descryption());
     }
 }

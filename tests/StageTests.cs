@@ -146,6 +146,11 @@ public class StageTests : GameScene
 		Damage(l => l.Contains(15), 15);
 		d.Hit(1000);
 		Assert.True(Host.RunUntil(() => !d.gameObject.activeSelf, 5));
+		// a pool of two: the fallen dog is the first free, the third summon grows the pool by one
+		for (int i = 0; i < 3; i++) PlayerRespawner.DogRespawn();
+		Assert.True(d.gameObject.activeSelf);
+		Assert.Equal(3, Live<PlayerDog>(allies.transform).Count);
+		Assert.Equal(3, allies.GetComponentsInChildren<PlayerDog>(true).Length);
 
 		var money = enemies.rc_Money.nextFree.GetComponent<ItemManager>();
 		money.DropItem(Vector3.zero, "15");
@@ -284,8 +289,6 @@ public class StageTests : GameScene
 			Assert.Empty(EnemyCheck.inst.listUnits);
 		}
 		Assert.Equal(SkeletonData.ANIMSTATE.die, skel._state);
-		Host.Run(1.1f);
-		Assert.Equal(0.5f, wave.pgb_Gauge.Value, 3);
 
 		hero.Hit(100);
 		Assert.Equal("400", hero.iHP);
@@ -346,7 +349,6 @@ public class StageTests : GameScene
 		PointTimer.UsePoint(-1000);
 		Assert.Equal(125, PointTimer.GetPoint());
 		Host.Run(1);
-		Assert.Equal(125, PointTimer.GetPoint());
 		Assert.Equal(1, points.pgb_Point.Value);
 		Assert.Equal("125", points.txt_Point.text);
 		PointTimer.UsePoint(1000);

@@ -84,6 +84,9 @@ public class StoreTests : GameTest
     [Fact]
     public void BannerFollowsItsViewer()
     {
+        Directory.CreateDirectory(Path.Combine(folder, "Resources", "AdMob"));
+        File.WriteAllText(Path.Combine(folder, "Resources", "AdMob", "Apikey.xml"),
+            "<keys><IPHONE>i1</IPHONE><IPAD>p1</IPAD><ANDROID>a1</ANDROID></keys>");
         AdmobViewer banner = null;
         Host.Build(() =>
         {
@@ -92,7 +95,7 @@ public class StoreTests : GameTest
         });
         Assert.True(AdMobBanner.isShown);
         Assert.Equal((int)AdMobPosition.BottomCenter, AdMobBanner.position);
-        Assert.Equal("", AdMobBanner.apiKey);
+        Assert.Equal("a1", AdMobBanner.apiKey);
         banner.gameObject.SetActive(false);
         Assert.False(AdMobBanner.isShown);
     }

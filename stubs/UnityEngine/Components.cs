@@ -42,7 +42,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { ["Player"] = 8, ["Enemy"] = 9 };
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { ["Player"] = 8, ["Enemy"] = 9, ["Skill"] = 10 };
 		public int value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		public static int NameToLayer(string layerName) => layers.TryGetValue(layerName, out var l) ? l : -1;

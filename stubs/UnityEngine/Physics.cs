@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): colliders with world bounds and the trigger messages between them.
+// Stand-in for Unity's engine (UnityEngine): colliders with world bounds, the layer collision matrix
+// and the trigger messages between them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,11 +49,29 @@ namespace UnityEngine
 		}
 	}
 
+	public static class Physics
+	{
+		// The project's layer collision matrix: pairs of layers whose colliders never touch.
+		internal static HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+			if (ignore) ignored.Add(pair); else ignored.Remove(pair);
+		}
+
+		internal static bool Touch(GameObject a, GameObject b) => !ignored.Contains((Math.Min(a.layer, b.layer), Math.Max(a.layer, b.layer)));
+	}
+
 	static class Triggers
 	{
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-		internal static void Reset() => contacts = new HashSet<(Collider, Collider)>();
+		internal static void Reset()
+		{
+			contacts = new HashSet<(Collider, Collider)>();
+			Physics.ignored.Clear();
+		}
 		internal static void Forget(Collider c) => contacts.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
 
 		// Enter on the first frame two colliders overlap, Stay on each later frame, Exit when they part.
@@ -63,7 +82,7 @@ namespace UnityEngine
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < live.Length; i++)
 				for (int j = i + 1; j < live.Length; j++)
-					if (live[i].gameObject != live[j].gameObject && bounds[i].Intersects(bounds[j]))
+					if (live[i].gameObject != live[j].gameObject && Physics.Touch(live[i].gameObject, live[j].gameObject) && bounds[i].Intersects(bounds[j]))
 					{
 						var pair = (live[i], live[j]);
 						now.Add(pair);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Resources (the copied Resources folder and registered prefabs) and TextAsset.
+// Stand-in for Unity's engine (UnityEngine): Resources (the Resources folder under dataPath, the copied one and registered prefabs) and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,12 +18,14 @@ namespace UnityEngine
 	{
 		static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
+		// The project's own Resources folder under dataPath, as in the editor, comes first.
 		public static Object Load(string path)
 		{
 			if (World.prefabs.TryGetValue(path, out var go)) return go;
-			var dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
-			if (!Directory.Exists(dir)) return null;
-			var file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
+			var file = new[] { Path.Combine(Application.dataPath, "Resources"), Root }
+				.Select(r => Path.Combine(r, Path.GetDirectoryName(path) ?? "")).Where(Directory.Exists)
+				.SelectMany(dir => Directory.GetFiles(dir, Path.GetFileName(path) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal))
+				.FirstOrDefault();
 			return file == null ? null : new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 		}
 
