@@ -98,6 +98,15 @@ public abstract class GameScene : GameTest
 		return go.GetComponent<T>();
 	}
 
+	// A tracker under parent that finds targetables on layer within range.
+	protected static TargetTracker Tracker(GameObject parent, float range, string layer = "Enemy")
+	{
+		var t = Make<TargetTracker>("tracker", parent);
+		t.range = range;
+		t.targetLayers = LayerMask.GetMask(layer);
+		return t;
+	}
+
 	protected static List<T> Live<T>(Transform parent) where T : Component =>
 		parent.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
 
@@ -153,10 +162,8 @@ public abstract class GameScene : GameTest
 		var c = Sound((MonoBehaviour)go.AddComponent(t));
 		var anim = go.AddComponent<BoneAnimation>();
 		anim.clips = Clips(enemy ? -1 : 1);
-		var tracker = Make<TargetTracker>("tracker", go);
 		bool archer = c is SkelArcherData || c is PlayerArcher, healer = c is PlayerHealer;
-		tracker.range = c is Player ? 35 : archer ? 30 : healer ? 20 : 8;
-		tracker.targetLayers = LayerMask.GetMask(enemy || healer ? "Player" : "Enemy");
+		var tracker = Tracker(go, c is Player ? 35 : archer ? 30 : healer ? 20 : 8, enemy || healer ? "Player" : "Enemy");
 		var col = go.AddComponent<CapsuleCollider>();
 		col.radius = 1; col.height = 10;
 		Set(c, "boneAnim", anim); Set(c, "tTracker", tracker); Set(c, "strType", strType);
@@ -269,9 +276,7 @@ public abstract class GameScene : GameTest
 		hero.clip_Dying = Sounds[0];
 		hero.MoveLeft = MoveButton("Left", ui);
 		hero.MoveRight = MoveButton("Right", ui);
-		hero.tSkillTracker = Make<TargetTracker>("skillTracker", hero.gameObject);
-		hero.tSkillTracker.range = 60;
-		hero.tSkillTracker.targetLayers = LayerMask.GetMask("Enemy");
+		hero.tSkillTracker = Tracker(hero.gameObject, 60);
 		game.managerPlayer = hero;
 		cam.tTarget = hero.transform;
 		immortal = Make<Skill_Immotal>("Immortal", hero.gameObject);

@@ -9,14 +9,6 @@ public class PlayTests : GameScene
     IDMaker id;
     AlertPopup alert;
 
-    static TargetTracker Tracker(GameObject parent, float range)
-    {
-        var t = Make<TargetTracker>("tracker", parent);
-        t.range = range;
-        t.targetLayers = LayerMask.GetMask("Enemy");
-        return t;
-    }
-
     // Stage 1 with the HUD's SkillManager (the nine skills in table order, the revive's immortal
     // among them) and its two skill buttons; slots equipped as the shop saves them. The tornado,
     // the car and the mine are on the skills' layer, their trigger boxes centred on them.

@@ -56,11 +56,11 @@ namespace UnityEngine
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-			if (ignore) ignored.Add(pair); else ignored.Remove(pair);
+			if (ignore) ignored.Add(Pair(layer1, layer2)); else ignored.Remove(Pair(layer1, layer2));
 		}
 
-		internal static bool Touch(GameObject a, GameObject b) => !ignored.Contains((Math.Min(a.layer, b.layer), Math.Max(a.layer, b.layer)));
+		static (int, int) Pair(int a, int b) => (Math.Min(a, b), Math.Max(a, b));
+		internal static bool Touch(GameObject a, GameObject b) => !ignored.Contains(Pair(a.layer, b.layer));
 	}
 
 	static class Triggers
@@ -77,7 +77,7 @@ namespace UnityEngine
 		// Enter on the first frame two colliders overlap, Stay on each later frame, Exit when they part.
 		internal static void Step()
 		{
-			var live = World.colliders.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToArray();
+			var live = World.colliders.Where(Alive).ToArray();
 			var bounds = live.Select(c => c.bounds).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < live.Length; i++)
