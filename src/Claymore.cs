@@ -24,7 +24,8 @@ public class Claymore : MonoBehaviour {
 			source_Effect = gameObject.AddComponent<AudioSource>();
 		source_Effect.playOnAwake = false;
 		
-		// Registered at each enable and removed in SkillOff before the object is destroyed.
+		// Registered at each enable and removed at each disable, and in SkillOff before the object
+		// is destroyed.
 		source_Effect.AddVolumeController(SOUNDTYPE.SOUND);
 		
         gameObject.SetActive(true);
@@ -43,6 +44,11 @@ public class Claymore : MonoBehaviour {
 		player.state = CharacterData.ANIMSTATE.skill;
 		
 		isSkillOn = false;
+	}
+	
+	void OnDisable()
+	{
+		source_Effect.RemoveVolumeController(SOUNDTYPE.SOUND);
 	}
 	
 	void SkillOff()

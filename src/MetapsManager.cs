@@ -38,7 +38,8 @@ public class MetapsManager : MonoSingleton<MetapsManager>
 			return false;	
 		}
 		
-		MetapsPluginAndroid.LaunchOfferWall( clientId , "123456" );
+		// The end user is this device, so each player's rewards are their own.
+		MetapsPluginAndroid.LaunchOfferWall( SystemInfo.deviceUniqueIdentifier , "123456" );
 		return true;
 	}
 	

@@ -230,7 +230,9 @@ public class MetapsPluginAndroid : MonoBehaviour
 	{
         if (retrievePoints != null)
         {
-            Offer offer = new Offer(Factory.CallStatic<AndroidJavaObject>("buildOfferFromJson", offerJsonString));
+            AndroidJavaObject javaOffer = Factory.CallStatic<AndroidJavaObject>("buildOfferFromJson", offerJsonString);
+            Offer offer = new Offer(javaOffer);
+            javaOffer.Dispose();
             retrievePoints(offer.RewardEndUser, offer);
         }
 	}
@@ -243,7 +245,9 @@ public class MetapsPluginAndroid : MonoBehaviour
 	{
         if (finalizeOfferOnError != null)
         {
-            Offer offer = new Offer(Factory.CallStatic<AndroidJavaObject>("finalizeOfferOnError", offerJsonString));
+            AndroidJavaObject javaOffer = Factory.CallStatic<AndroidJavaObject>("finalizeOfferOnError", offerJsonString);
+            Offer offer = new Offer(javaOffer);
+            javaOffer.Dispose();
             finalizeOfferOnError(offer);
         }
 	}

@@ -448,6 +448,8 @@ public class Player : CharacterData
         while (_state != ANIMSTATE.die)
         {
             yield return new WaitForSeconds(1f);
+            if (_state == ANIMSTATE.die)
+                yield break;
             int hp = int.Parse(iHP);
             int max = int.Parse(mData.dataMaxHP.Descryption());
 

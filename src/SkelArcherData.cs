@@ -370,7 +370,7 @@ public class SkelArcherData : MonoBehaviour {
             iTween.Stop(this.gameObject);
             StopAllCoroutines();
             state = ANIMSTATE.die;
-            tTargetable.enabled = true;
+            tTargetable.enabled = false;
             fDisAppearTime = 0;
             go_HitEffect.SetActive(true);
             SoundPlayManager.playClip(source_Effect, clip_Die[Random.Range(0,clip_Die.Length)]);
@@ -496,7 +496,8 @@ public class SkelArcherData : MonoBehaviour {
             tMyTrans.position = xMoving;
         }
 
-        if(_state != ANIMSTATE.die) {
+        // A tornado that caught the unit keeps it until TornadoOff.
+        if(_state != ANIMSTATE.die && !isTornado) {
             state = ANIMSTATE.walk;
         }
     }

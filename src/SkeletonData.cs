@@ -443,7 +443,7 @@ public class SkeletonData : MonoBehaviour
 			iTween.Stop(gameObject);
             StopAllCoroutines();
 			state = ANIMSTATE.die;
-			tTargetable.enabled = true;
+			tTargetable.enabled = false;
 			fDisAppearTime = 0;
 			
 			go_HitEffect.SetActive(true);
@@ -585,7 +585,8 @@ public class SkeletonData : MonoBehaviour
 			tMyTrans.position = xMoving;
 		}
 		
-		if(_state != ANIMSTATE.die)
+		// A tornado that caught the unit keeps it until TornadoOff.
+		if(_state != ANIMSTATE.die && !isTornado)
 			state = ANIMSTATE.walk;
 	}
 	
@@ -604,8 +605,8 @@ public class SkeletonData : MonoBehaviour
 		Vector3 vTornadoPoint = new Vector3(0, 8, -1);
 		Vector3 vKeepPosition = tMyTrans.localPosition;
 
-		// This is a local position under the old parent. TornadoOff restores it only after the
-		// parent is set back.
+		// Read after parenting, so this is the position relative to the tornado. TornadoOff restores
+		// it before the parent is set back, dropping the unit where the tornado has carried it.
 		vOriginPosition = vKeepPosition;	//원 위치를 기억해 본다. 
 
 		tMyTrans.localPosition = vTornadoPoint;

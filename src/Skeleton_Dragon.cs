@@ -83,7 +83,7 @@ public class Skeleton_Dragon : SkeletonData {
 				
 				if(GetComponent<Renderer>().enabled==false) {
 					for(int i = 0;i<tTracker.targets.Count;i++) {
-						tTracker.SendMessage("Hit",int.Parse(this.mData.dataAttackDamage.Descryption()),SendMessageOptions.DontRequireReceiver);
+						tTracker.targets[i].transform.SendMessage("Hit",int.Parse(this.mData.dataAttackDamage.Descryption()),SendMessageOptions.DontRequireReceiver);
 					}
 				}				
 			} else {
@@ -91,7 +91,7 @@ public class Skeleton_Dragon : SkeletonData {
 				state = ANIMSTATE.shot;
 				if(GetComponent<Renderer>().enabled==false) {
 					for(int i = 0;i<tTracker.targets.Count;i++) {
-						tTracker.SendMessage("Hit",int.Parse(this.mData.dataArrowDamage.Descryption()),SendMessageOptions.DontRequireReceiver);
+						tTracker.targets[i].transform.SendMessage("Hit",int.Parse(this.mData.dataArrowDamage.Descryption()),SendMessageOptions.DontRequireReceiver);
 					}
 				}
 			}

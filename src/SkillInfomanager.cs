@@ -59,7 +59,8 @@ public class SkillInfomanager : MonoBehaviour {
 
 	/// <summary>
 	/// Restores the saved equip state when the panel opens, then shows the left skill's info. An
-	/// empty left slot falls back to skill 0 so the info panel always has a skill.
+	/// empty left slot shows skill 0's info, which equips and saves it there unless it is on the
+	/// right.
 	/// </summary>
 	private void Init()
 	{
@@ -72,10 +73,12 @@ public class SkillInfomanager : MonoBehaviour {
 		// 아무 스킬도 장착하지 않았을 경우
 		if (selectedIndex[0] == -1)
 		{
-			selectedIndex[0] = 0;
+			DeSelectSkill(0);
 		}
-
-		SelectSkill(0); // 일단 왼쪽 스킬을 장착
+		else
+		{
+			SelectSkill(0); // 일단 왼쪽 스킬을 장착
+		}
 
 		if (selectedIndex[1] == -1)
 		{
@@ -88,7 +91,7 @@ public class SkillInfomanager : MonoBehaviour {
 
 		// Showing info for a skill that is not already equipped also fills the first empty slot
 		// (see the end of CheckSkill).
-		CheckSkill(btn_Skill[selectedIndex[0]]);
+		CheckSkill(btn_Skill[selectedIndex[0] == -1 ? 0 : selectedIndex[0]]);
 	}
 	/// <summary>
 	/// Plays the slot animation named after the skill index and brightens that skill's button;

@@ -17,16 +17,16 @@ public class SkillManager : MonoSingleton<SkillManager> {
 		}
         
         // An inspector value of -1 means take the saved slot; a saved "-1" means that slot is
-        // empty.
+        // empty, and an empty left slot holds null so the right skill stays at index 1.
         if(left == -1)
         {
 		    if(CharacterItem.GetSkillLeft() != "-1".Encryption())
 		        selectedSkills.Add(skills[int.Parse(CharacterItem.GetSkillLeft().Descryption())]);
+		    else
+		        selectedSkills.Add(null);
         }
         else
         {
-            // Entries are added in order, so with the left slot empty the right skill becomes
-            // index 0.
             selectedSkills.Add(skills[left]);
         }
         

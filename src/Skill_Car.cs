@@ -51,7 +51,7 @@ public class Skill_Car : SkillData {
 			transform.Translate(Vector3.right * fSpeed * MonoSingleton<GameDataManager>.inst.Fps.moveSpeed * Time.timeScale);
 			
 			if(transform.position.x > fDeadLine){
-				GetComponent<Collider>().enabled = true;
+				GetComponent<Collider>().enabled = false;
 		
 				StartCoroutine("DestroyObject");
 				// _state is set after StartCoroutine because DestroyObject exits at once if it

@@ -23,6 +23,14 @@ public class Tutorial_1 : MonoBehaviour {
 		go_Left.SetActive(true);
 	}
 	
+	void OnDisable(){
+		btn_Left.ButtonDownEvent -=ClickedLeftMove;
+		btn_Left.ButtonUpEvent -=ClickedLeftMoveEnd;
+		
+		btn_Right.ButtonDownEvent -=ClickedRightMove;
+		btn_Right.ButtonUpEvent -=ClickedRightMoveEnd;
+	}
+	
 	void Update(){
 		// A timer of 0 means no button is held.
 		if(timer == 0) return;
@@ -32,7 +40,7 @@ public class Tutorial_1 : MonoBehaviour {
 		}else{
 			// droptime stores held time; the next press backdates timer by it, so short presses
 			// add up.
-			droptime += Time.fixedDeltaTime;
+			droptime += Time.deltaTime;
 		}
 	}
 	

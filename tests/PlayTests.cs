@@ -180,7 +180,10 @@ public class PlayTests : GameScene
         SkeletonData a = Foe<Skeleton_09>(10), b = Foe<Skeleton_09>(20);
         int heroHp = Hp(hero);
         slot[0].SimulateClick();
-        Host.Run(2);
+        Host.Run(1.5f);
+        b.SendMessage("KnockBack"); // the tornado catches it mid-knockback
+        Host.Run(0.5f);
+        Assert.Equal(SkeletonData.ANIMSTATE.tornado, b._state);
         Assert.Equal(sk[2].transform, a.transform.parent);
         Assert.Equal(sk[2].transform, b.transform.parent);
         Assert.True(Host.RunUntil(() => !sk[2].gameObject.activeSelf, 2));
@@ -254,6 +257,11 @@ public class PlayTests : GameScene
         slot[0].SimulateClick();
         Assert.Equal(0, Gauge(0));
         Assert.False(hero.isPossibleSkill());
+
+        LoadSkills(-1, 1); // the empty left slot's button hides; the right one fires the right skill
+        Assert.False(slot[0].gameObject.activeSelf);
+        slot[1].SimulateClick();
+        Assert.True(sk[1].gameObject.activeSelf);
     }
 
     [Fact]

@@ -360,6 +360,17 @@ public class ShopTests : GameScene
         k.btn_Skill[1].SimulateClick();
         Assert.Equal("1", CharacterItem.GetSkillLeft().Descryption());
         Assert.Equal("1", k.anim_Skill[0].clipName);
+
+        // reopened with the left slot empty: skill 0 takes it and is saved, unless it is on the right
+        foreach (int right in new[] { 1, 0 })
+        {
+            CharacterItem.SetSkillLeftEquip("-1".Encryption());
+            CharacterItem.SetSkillRightEquip(right.ToString().Encryption());
+            k.gameObject.SetActive(false);
+            k.gameObject.SetActive(true);
+            Assert.Equal(right == 1 ? "0" : "-1", CharacterItem.GetSkillLeft().Descryption());
+            Assert.Equal(right == 1, k.anim_Skill[0].gameObject.activeSelf);
+        }
     }
 
     static SkillInfomanager Skills(GameObject root)

@@ -274,6 +274,7 @@ public class StageTests : GameScene
 		var skel = Spawn<Skeleton_00>();
 		var archer = Spawn<SkelArcher_00>();
 		Host.Step();
+		skel.transform.position = archer.transform.position = new Vector3(5, -6, 0);
 		Assert.Equal(2, EnemyCheck.inst.listUnits.Count);
 		skel.Hit(30);
 		Assert.Equal("50", skel.iHP);
@@ -289,12 +290,31 @@ public class StageTests : GameScene
 			Assert.Empty(EnemyCheck.inst.listUnits);
 		}
 		Assert.Equal(SkeletonData.ANIMSTATE.die, skel._state);
+		Host.Step();
+		Assert.DoesNotContain(hero.tTracker.targets, t => t.gameObject == skel.gameObject || t.gameObject == archer.gameObject);
 
 		hero.Hit(100);
 		Assert.Equal("400", hero.iHP);
 		hero.Hit(-1000);
 		Assert.Equal("500", hero.iHP);
 		Assert.Equal(1, hero.fHpPercent);
+	}
+
+	[Fact]
+	public void ADragonOffScreenStillHitsWhatItTracks()
+	{
+		Load(1);
+		var dragon = Spawn<Skeleton_Dragon>();
+		dragon.fMoveSpeed = 0;
+		Host.Step();
+		dragon.transform.position = new Vector3(0, -6, 0);
+		Host.Step();
+		dragon.transform.position = new Vector3(-100, -6, 0);
+		gate.transform.position = new Vector3(-104, -6, 0);
+		Host.Step();
+		Assert.False(dragon.GetComponent<Renderer>().enabled);
+		Host.Run(1);
+		Assert.True(gate.pgb_HP.Value < 1);
 	}
 
 	[Fact]

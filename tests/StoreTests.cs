@@ -176,7 +176,7 @@ public class StoreTests : GameTest
         plugin.gameObject.SendMessage("ReceiverRetrieve", "{\"offer\":1}");
         Host.ApplicationPause(false);
         Assert.Equal(new[] { "setHandlerName MetapsPluginAndroid", "isInitializationFinished", "getSdkModeProductionValue",
-            "initialize client,app,key,True,1", "isInitializationFinished", "launchOfferWall client,123456",
+            "initialize client,app,key,True,1", "isInitializationFinished", "launchOfferWall " + SystemInfo.deviceUniqueIdentifier + ",123456",
             "buildOfferFromJson {\"offer\":1}", "isInitializationFinished", "runInstallReport" }, calls);
         Assert.Equal("300", MoneyData.GetValue());
     }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): Time, Input, Application, Screen, Debug and their enums.
+// Stand-in for Unity's engine (UnityEngine): Time, Input, Application, Screen, SystemInfo, Debug and
+// their enums.
 using System;
 using System.Collections.Generic;
 
@@ -41,6 +42,13 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
+	}
+
+	// The device's id: here a hash of the machine and user names, the same on every run.
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier => Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(
+			System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
 	}
 
 	public static class Application
